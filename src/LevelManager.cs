@@ -65,6 +65,7 @@ public class LevelManager : MonoBehaviour
         count = 0;
         LevelFailed = false;
         LevelClear = false;
+        LevelN0 = PlayerPrefs.GetInt("Level") + 1;
         LoadBestScore();
 
         //Water level Random texture

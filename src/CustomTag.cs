@@ -1,0 +1,11 @@
+/// <summary>
+/// The kinds of tagged object.
+/// </summary>
+public enum CustomTag
+{
+    Checkpoint,
+    Combination,
+    Diamond,
+    LastBox,
+    EnemyBullet
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Entry of LevelManager.levels; no script reads one.
+/// </summary>
+public class Level
+{
+}
