@@ -26,6 +26,7 @@ static class Program
         Load();
         ReachCheckpoint();
         Console.WriteLine($"Hurdles up: {GameObject.Find("Hurdles").GetComponentsInChildren<Transform>().Length - 1}");
+        // No script of the game fires the enemy's bullets: the program launches one, as the enemy would.
         Transform enemy = GameObject.Find("EnemyBullet").transform;
         enemy.GetComponent<Rigidbody>().velocity = (cannon.transform.position - enemy.position).normalized * 6;
         Console.WriteLine("An enemy bullet flies at the cannon");
