@@ -165,7 +165,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Behaviour[] running = Object.FindObjectsOfType<Behaviour>();
-            foreach (Behaviour behaviour in running.Where(b => !b.started && b.enabled))
+            foreach (Behaviour behaviour in running.Where(b => !b.started && Live(b)))
             {
                 behaviour.started = true;
                 Send(behaviour, "Start");
@@ -192,8 +192,11 @@ namespace UnityEngine
         static void Call(Behaviour[] running, string message)
         {
             foreach (Behaviour behaviour in running)
-                if (behaviour && behaviour.started && behaviour.enabled && behaviour.gameObject.activeInHierarchy) Send(behaviour, message);
+                if (behaviour.started && Live(behaviour)) Send(behaviour, message);
         }
+
+        // Still there, enabled and active when its turn comes: an earlier message may have changed that.
+        static bool Live(Behaviour behaviour) => behaviour && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
         static void Drop(GameObject obj)
         {
