@@ -94,9 +94,8 @@ public class Movement : MonoBehaviour
 
             Vector3 forward = description.transform.GetChild(0).position - transform.position;
             forward.y = 0;
-            // The step limit is Time.time × 0.001 degrees, e.g. 30 s into play allows 0.03
-            // degrees.
-            transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(forward), Time.time * 0.001f);
+            // Entered once, so a step of 180 degrees turns it fully to face the checkpoint's target.
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(forward), 180f);
 
             isMoving = false;
             // Disabled so the checkpoint triggers only once.

@@ -112,8 +112,13 @@ public class GameTests
     [Fact]
     public void Checkpoint_StopsTheCannonAndBuildsTheStage()
     {
+        Transform face = GameObject.Find("Face").transform;
+        face.localPosition = new Vector3(4, 1, 0);
         ReachCheckpoint();
         Assert.InRange(cannon.transform.position.z, 4.9f, 5.1f);
+        Vector3 toFace = face.position - cannon.transform.position;
+        toFace.y = 0;
+        Assert.InRange(Vector3.Angle(cannon.transform.forward, toFace), 0, 0.1f);
         Assert.False(GameObject.Find("Checkpoint").GetComponent<SphereCollider>().enabled);
         Assert.NotNull(GameObject.Find("Stack"));
         Assert.Equal((3, 4), (Player.LengthTower, Player.BulletNO));
