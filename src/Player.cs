@@ -39,7 +39,7 @@ public class Player : MonoBehaviour
                     bullets[bulletIndex].SetActive(true);
                     Anim.SetTrigger("FIRE");
 
-                    Vibration.Vibrate((long)5);
+                    Vibration.Vibrate(5);
 
                     bulletIndex++;
                     if (bulletIndex > bullets.Length - 1)
