@@ -25,8 +25,8 @@ public class ExtraScore : MonoBehaviour
     {
         Invoke("ImgDeactive", 1.5f);
         ImgExtra.SetActive(true);
-        ImgExtra.transform.GetChild(1).GetComponent<Text>().text = " + " + 10 * LevelManager.LevelN0;
-        LevelManager.SCORE = LevelManager.SCORE + 10 * LevelManager.LevelN0;
+        ImgExtra.transform.GetChild(1).GetComponent<Text>().text = " + " + 10 * LevelManager.LevelNo;
+        LevelManager.SCORE = LevelManager.SCORE + 10 * LevelManager.LevelNo;
     }
     void ImgDeactive()
     {

@@ -21,7 +21,7 @@ public class LevelManager : MonoBehaviour
     public Text ScoreScreenText, ScoreText, BestScoreText, levelNoText,DiamondNoText;
 
     public static int DiamondVal = 0;
-    public static int LevelN0 = 0;
+    public static int LevelNo = 0;
 
     int count = 0;
     public static bool LevelFailed = false;
@@ -65,7 +65,7 @@ public class LevelManager : MonoBehaviour
         count = 0;
         LevelFailed = false;
         LevelClear = false;
-        LevelN0 = PlayerPrefs.GetInt("Level") + 1;
+        LevelNo = PlayerPrefs.GetInt("Level") + 1;
         LoadBestScore();
 
         //Water level Random texture
@@ -88,7 +88,7 @@ public class LevelManager : MonoBehaviour
     void Update()
     {
         ScoreText.text = " " + SCORE;
-        levelNoClearedText.text = "Level "+LevelN0;
+        levelNoClearedText.text = "Level "+LevelNo;
         BestScoreText.text = "Best " + BESTSCORE;       
 
         DiamondNoText.text = "  " + PlayerPrefs.GetInt("Diamond");
@@ -97,7 +97,7 @@ public class LevelManager : MonoBehaviour
         if (!panel.activeInHierarchy)
         {
             ScoreScreenText.text = SCORE.ToString();
-            levelNoText.text = "Level " + LevelN0;
+            levelNoText.text = "Level " + LevelNo;
         }
         else
         {
