@@ -16,7 +16,7 @@ public class Bullet : MonoBehaviour
 
     public GameObject Partical;
     public GameObject DiamondPartical;
-    int c = 0;
+    int lastBoxHits = 0;
     public bool IsDestroy = false;
 
     public AudioSource DesHit;
@@ -31,7 +31,7 @@ public class Bullet : MonoBehaviour
         position = transform.localPosition;
         rotation = transform.localRotation;
         scale = transform.localScale;
-        c = 0;
+        lastBoxHits = 0;
         //Get rigidbody
         rigidBody = GetComponent<Rigidbody>();
 
@@ -148,7 +148,7 @@ public class Bullet : MonoBehaviour
             else if (description.customTag == CustomTag.LastBox)
             {
                 BoxHit.Play();
-                c = c + 1;
+                lastBoxHits = lastBoxHits + 1;
                 RotateEnemyModel.Hardeldown = true;
                 Player.BulletNO--;
               description.transform.GetChild(0).GetComponent<Animator>().enabled = true;
