@@ -29,13 +29,6 @@ public class Movement : MonoBehaviour
     void Update()
     {
 
-        Vector3 forward = Player.position - transform.position;
-        forward.y=0;
-       
-      
-        float angle = Vector3.Angle(forward, head.up);
-
-
         if (isMoving)
         {
             // Within 1 unit counts as reached.
