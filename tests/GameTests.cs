@@ -9,7 +9,7 @@ using Xunit;
 // The stand-in's state (PlayerPrefs, the scripts' statics, the scene) is shared.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of shared/jobs.md, each through the example's "Game" scene.</summary>
+/// <summary>What the game does, each through the example's "Game" scene.</summary>
 public class GameTests
 {
     LevelManager manager;
