@@ -103,7 +103,6 @@ public static class GameScene
         movement.positions = new List<Transform> { Obj("Waypoint1", z: 12).transform, Obj("Waypoint2", z: 24).transform, Obj("Waypoint3", z: 30).transform };
         movement.arrow = Obj("Arrow", canvas);
         movement.destroypartical = Obj("DestroyBurst", cannon, active: false);
-        movement.Player = movement.head = cannon.transform;
         movement.PlayBtn = manager.playbtn;
         Player player = cannon.AddComponent<Player>();
         player.barrel = Obj("Barrel", cannon, 0, 1, 1.5f).transform;
