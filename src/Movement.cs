@@ -87,8 +87,8 @@ public class Movement : MonoBehaviour
 
             Vector3 forward = description.transform.GetChild(0).position - transform.position;
             forward.y = 0;
-            // Entered once, so a step of 180 degrees turns it fully to face the checkpoint's target.
-            transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(forward), 180f);
+            // Entered once, so it turns fully to face the checkpoint's target.
+            transform.rotation = Quaternion.LookRotation(forward);
 
             isMoving = false;
             // Disabled so the checkpoint triggers only once.
